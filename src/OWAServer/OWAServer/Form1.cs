@@ -41,7 +41,7 @@ namespace OWAServer
         {
             string anfragestring = "stop";
 
-            TcpClient client = new TcpClient("127.0.0.1", 9050);
+            TcpClient client = new TcpClient("127.0.0.1", Settings.Default.portwait);
 
             IFormatter formatter = new BinaryFormatter();
             NetworkStream stream = client.GetStream();
@@ -54,7 +54,7 @@ namespace OWAServer
             button_start.Enabled = true;
             button_stop.Enabled = false;
 
-            threads[0].Abort();
+            threads[0].Join();
         }
         public void anfragewarten()
         {
@@ -94,6 +94,7 @@ namespace OWAServer
                 }
                 catch
                 { }
+                return;
             }
 
             if (anfragestring == "new mails count")
