@@ -181,8 +181,8 @@ namespace OWAServer.Tests
 
         private string Knoepfe()
         {
-            return string.Join(" ", new[] { "button_start", "button_stop", "menu_Start", "menu_Stop" }
-                .Select(name => Feld<object>(form, name) is Control ? Feld<Control>(form, name).Enabled : Feld<ToolStripItem>(form, name).Enabled));
+            return Feld<Button>(form, "button_start").Enabled + " " + Feld<Button>(form, "button_stop").Enabled + " "
+                + Feld<ToolStripItem>(form, "menu_Start").Enabled + " " + Feld<ToolStripItem>(form, "menu_Stop").Enabled;
         }
 
         [Fact]
