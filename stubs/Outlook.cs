@@ -26,9 +26,14 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class _NameSpace
     {
+        internal static string StorePfad
+        {
+            get { return System.Environment.GetEnvironmentVariable("OUTLOOK_STORE"); }
+        }
+
         public MAPIFolder GetDefaultFolder(OlDefaultFolders folder)
         {
-            XDocument store = XDocument.Load(System.Environment.GetEnvironmentVariable("OUTLOOK_STORE"));
+            XDocument store = XDocument.Load(StorePfad);
             return new MAPIFolder(store.Root.Element(folder == OlDefaultFolders.olFolderInbox ? "Inbox" : "Contacts"));
         }
     }
@@ -110,17 +115,16 @@ namespace Microsoft.Office.Interop.Outlook
 
         public void Send()
         {
-            string pfad = System.Environment.GetEnvironmentVariable("OUTLOOK_STORE");
-            XDocument store = XDocument.Load(pfad);
+            XDocument store = XDocument.Load(_NameSpace.StorePfad);
             store.Root.Element("SentItems").Add(mail);
-            store.Save(pfad);
+            store.Save(_NameSpace.StorePfad);
         }
 
         public void Delete()
         {
             XDocument store = mail.Document;
             mail.Remove();
-            store.Save(System.Environment.GetEnvironmentVariable("OUTLOOK_STORE"));
+            store.Save(_NameSpace.StorePfad);
         }
     }
 
