@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using OWAServer.Properties;
@@ -58,18 +57,7 @@ namespace OWAServer.Tests
         // Stop verbindet sich mit portwait, wo der Server zwischen zwei Anfragen kurz nicht zuhört.
         private void Stoppen(string name)
         {
-            for (int versuch = 0; ; versuch++)
-            {
-                try
-                {
-                    Klick(form, name);
-                    return;
-                }
-                catch (SocketException) when (versuch < 100)
-                {
-                    Thread.Sleep(50);
-                }
-            }
+            Webseite.Wiederholen<SocketException>(() => Klick(form, name));
         }
 
         private XElement Ordner(string name)

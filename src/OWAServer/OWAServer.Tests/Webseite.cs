@@ -41,20 +41,29 @@ namespace OWAServer.Tests
         // bis er die Verbindung nach dem Lesen der Anfrage sauber schließt.
         private static void Senden(string anfrage)
         {
+            Wiederholen<Exception>(delegate
+            {
+                using (TcpClient client = new TcpClient("127.0.0.1", Settings.Default.portwait))
+                {
+                    NetworkStream stream = client.GetStream();
+                    new BinaryFormatter().Serialize(stream, anfrage);
+                    stream.ReadTimeout = 10000;
+                    stream.Read(new byte[1], 0, 1);
+                }
+            });
+        }
+
+        // Wiederholt die Aktion bis zu 100 Mal, solange sie mit T scheitert.
+        public static void Wiederholen<T>(Action aktion) where T : Exception
+        {
             for (int versuch = 0; ; versuch++)
             {
                 try
                 {
-                    using (TcpClient client = new TcpClient("127.0.0.1", Settings.Default.portwait))
-                    {
-                        NetworkStream stream = client.GetStream();
-                        new BinaryFormatter().Serialize(stream, anfrage);
-                        stream.ReadTimeout = 10000;
-                        stream.Read(new byte[1], 0, 1);
-                        return;
-                    }
+                    aktion();
+                    return;
                 }
-                catch (Exception) when (versuch < 100)
+                catch (T) when (versuch < 100)
                 {
                     Thread.Sleep(50);
                 }
