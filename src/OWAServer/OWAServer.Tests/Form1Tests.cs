@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using OWAServer.Properties;
@@ -165,6 +167,27 @@ namespace OWAServer.Tests
             Klick(form, "menu_Start");
             Assert.Equal("False True False True", Knoepfe());
             Assert.Equal(Mails().Length.ToString(), Webseite.Anfrage("count"));
+        }
+
+        [Fact]
+        public void Start_meldet_Ports_belegt_wenn_ein_anderes_Programm_portwait_haelt()
+        {
+            Stoppen("button_stop");
+            TcpListener anderesProgramm = new TcpListener(IPAddress.Loopback, Settings.Default.portwait);
+            anderesProgramm.Start();
+            try
+            {
+                Klick(form, "button_start");
+                Form meldung = null;
+                Webseite.Wiederholen<InvalidOperationException>(() => meldung = Application.OpenForms.Cast<Form>().First(f => f.Text == "Fehler"));
+                meldung.Invoke(new Action(meldung.Close));
+                Assert.True(Feld<Thread[]>(form, "threads")[0].Join(10000));
+                Stoppen("button_stop");
+            }
+            finally
+            {
+                anderesProgramm.Stop();
+            }
         }
 
         private string Knoepfe()
