@@ -76,8 +76,9 @@ namespace Microsoft.Office.Interop.Outlook
         {
             get
             {
+                // Other items (a meeting request, a distribution list) are neither MailItem nor ContactItem.
                 XElement item = folder.Elements().ElementAt((int)index - 1);
-                return item.Name == "mail" ? (object)new MailItem(item) : new ContactItem(item);
+                return item.Name == "mail" ? (object)new MailItem(item) : item.Name == "contact" ? new ContactItem(item) : (object)item;
             }
         }
     }
@@ -101,6 +102,11 @@ namespace Microsoft.Office.Interop.Outlook
         {
             get { return (string)mail.Element("body"); }
             set { mail.SetElementValue("body", value); }
+        }
+
+        public bool UnRead
+        {
+            get { return (bool?)mail.Attribute("unread") == true; }
         }
 
         public string HTMLBody

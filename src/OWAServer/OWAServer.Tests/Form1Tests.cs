@@ -69,15 +69,15 @@ namespace OWAServer.Tests
 
         private XElement[] Mails()
         {
-            return Ordner("Inbox").Elements("mail").ToArray();
+            return Ordner("Inbox").Elements().ToArray();
         }
 
-        // Die Liste der Mails mit diesen Nummern, wie die Webseite sie zeigt.
+        // Die Liste der Mails mit diesen Nummern, wie die Webseite sie zeigt; eine Besprechungsanfrage ist keine Mail.
         private string Liste(params int[] nummern)
         {
             XElement[] mails = Mails();
             return string.Concat(nummern.Select((nummer, i) => (i + 1) + ". <a href=\"readmail.aspx?mailid=" + nummer + "\"><strong>"
-                + ((string)mails[nummer - 1].Element("subject") ?? "### Fehler beim Auslesen des Betreffs ###") + "</strong></a><br />"));
+                + WebUtility.HtmlEncode((mails[nummer - 1].Name == "mail" ? (string)mails[nummer - 1].Element("subject") : null) ?? "### Fehler beim Auslesen des Betreffs ###") + "</strong></a><br />"));
         }
 
         private int[] Ungelesen()
@@ -104,6 +104,8 @@ namespace OWAServer.Tests
         {
             Assert.Null(Mails()[1].Element("subject"));
             Assert.Equal(Liste(5, 4, 3, 2, 1), Webseite.Anfrage("showmails5"));
+            int anzahl = Mails().Length;
+            Assert.Equal(Liste(Enumerable.Range(anzahl - 4, 5).Reverse().ToArray()), Webseite.Anfrage("showmails" + (anzahl + 5)));
         }
 
         [Fact]
@@ -117,36 +119,40 @@ namespace OWAServer.Tests
         {
             Assert.Equal((string)Mails()[2].Element("body"), Webseite.Anfrage("mailid3"));
             Assert.Equal((string)Mails()[2].Element("htmlbody"), Webseite.Anfrage("mailhtml3"));
+            Assert.Equal("", Webseite.Anfrage("mailid2"));
+            Assert.Equal("### Fehler beim Auslesen der Mail ###", Webseite.Anfrage("mailid" + (Mails().Length + 1)));
+            Assert.Equal("### Fehler beim Auslesen der Mail ###", Webseite.Anfrage("mailhtml12"));
         }
 
         [Fact]
         public void Delete_loescht_die_Mail_ohne_Antwort()
         {
             XElement[] vorher = Mails();
-            Assert.Equal((vorher.Length - 1).ToString(), Webseite.Anfrage("delete3", "count"));
+            Assert.Equal((vorher.Length - 1).ToString(), Webseite.Anfrage("delete" + (vorher.Length + 1), "delete3", "count"));
             Assert.Equal(vorher.Where((mail, i) => i != 2).Select(mail => mail.ToString()), Mails().Select(mail => mail.ToString()));
         }
 
         [Fact]
         public void Subject_schickt_die_Mail_ohne_Antwort()
         {
-            Assert.Equal(Mails().Length.ToString(), Webseite.Anfrage("##SUBJECT##Termin##RECEIPIENT##anna@example.org##MESSAGE##Morgen um 10?", "count"));
+            Assert.Equal(Mails().Length.ToString(), Webseite.Anfrage("##SUBJECT##Termin##RECEIPIENT##anna@example.org##MESSAGE##Morgen um 10?\nBis dann", "count"));
             XElement gesendet = Ordner("SentItems").Elements("mail").Single();
-            Assert.Equal("Termin|Morgen um 10?|anna@example.org", gesendet.Element("subject").Value + "|" + gesendet.Element("body").Value + "|" + gesendet.Element("recipient").Value);
+            Assert.Equal("Termin|Morgen um 10?\nBis dann|anna@example.org", gesendet.Element("subject").Value + "|" + gesendet.Element("body").Value + "|" + gesendet.Element("recipient").Value);
         }
 
         [Fact]
         public void Addressbook_zeigt_die_Kontakte_nach_FileAs()
         {
-            Assert.Equal(string.Concat(Ordner("Contacts").Elements().OrderBy(kontakt => (string)kontakt.Attribute("fileas"))
-                .Select(kontakt => "<a href=\"addressdetails.aspx?addressid=" + kontakt.Attribute("entryid").Value + "\"><strong>" + kontakt.Attribute("fileas").Value + "</strong></a><br />")),
+            // Eine Verteilerliste ist kein Kontakt.
+            Assert.Equal(string.Concat(Ordner("Contacts").Elements().Select(kontakt => kontakt.Name == "contact" ? new[] { kontakt.Attribute("fileas").Value, kontakt.Attribute("entryid").Value } : new[] { "### Fehler beim Auslesen ###", "### Fehler beim Auslesen ###" })
+                .OrderBy(kontakt => kontakt[0]).Select(kontakt => "<a href=\"addressdetails.aspx?addressid=" + kontakt[1] + "\"><strong>" + kontakt[0] + "</strong></a><br />")),
                 Webseite.Anfrage("addressbook"));
         }
 
         [Fact]
         public void Addressid_gibt_Name_und_Telefon_auch_ohne_Telefon()
         {
-            foreach (XElement kontakt in Ordner("Contacts").Elements().Take(2))
+            foreach (XElement kontakt in Ordner("Contacts").Elements("contact").Take(2))
             {
                 Assert.Equal(kontakt.Attribute("firstname").Value + " " + kontakt.Attribute("lastname").Value + "<br />" + (string)kontakt.Attribute("homephone"),
                     Webseite.Anfrage("##ADDRESSID##" + kontakt.Attribute("entryid").Value));
@@ -156,7 +162,8 @@ namespace OWAServer.Tests
         [Fact]
         public void Unbekannte_Anfrage_bleibt_ohne_Antwort_und_der_Server_antwortet_weiter()
         {
-            Assert.Equal(Mails().Length.ToString(), Webseite.Anfrage("gibt es nicht", "count"));
+            // Eine lange Reihe von Anfragen: keine darf den Stack des Servers wachsen lassen.
+            Assert.Equal(Mails().Length.ToString(), Webseite.Anfrage(Enumerable.Repeat("gibt es nicht", 5000).Concat(new[] { "count" }).ToArray()));
         }
 
         [Fact]

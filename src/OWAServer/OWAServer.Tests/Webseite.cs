@@ -53,7 +53,7 @@ namespace OWAServer.Tests
             });
         }
 
-        // Wiederholt die Aktion bis zu 100 Mal, solange sie mit T scheitert.
+        // Wiederholt die Aktion bis zu 5000 Mal, solange sie mit T scheitert.
         public static void Wiederholen<T>(Action aktion) where T : Exception
         {
             for (int versuch = 0; ; versuch++)
@@ -63,9 +63,9 @@ namespace OWAServer.Tests
                     aktion();
                     return;
                 }
-                catch (T) when (versuch < 100)
+                catch (T) when (versuch < 5000)
                 {
-                    Thread.Sleep(50);
+                    Thread.Sleep(1);
                 }
             }
         }

@@ -34,6 +34,7 @@ namespace OWAServer
                         button_start.Enabled = false;
                         button_stop.Enabled = true;
                         this.threads[0] = new Thread(new ThreadStart(anfragewarten));
+                        this.threads[0].IsBackground = true;
                         this.threads[0].Start();
         }
 
@@ -58,6 +59,7 @@ namespace OWAServer
         }
         public void anfragewarten()
         {
+        warten:
             int portwait = OWAServer.Properties.Settings.Default.portwait;
 
             bool start = true;
@@ -141,7 +143,7 @@ namespace OWAServer
                 {
                     zaehler++;
                     Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
-                    temp += zaehler.ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + e.Subject.ToString() + "</strong></a><br />";
+                    temp += zaehler.ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + WebUtility.HtmlEncode(e?.Subject ?? "### Fehler beim Auslesen des Betreffs ###") + "</strong></a><br />";
                 }
                 
                 antwortgeben_string(temp);
@@ -166,14 +168,14 @@ namespace OWAServer
                 int zaehler = 0;
 
 
-                for (int x = anfang; x > (anfang - 10) && x > 0; x--)
+                for (int x = Math.Min(anfang, oCalendar.Items.Count); x > (anfang - 10) && x > 0; x--)
                 {
                     zaehler++;
                     Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
                     string werweistobJa = "";
                     try
                     {
-                        werweistobJa = e.Subject.ToString();
+                        werweistobJa = WebUtility.HtmlEncode(e.Subject.ToString());
                     }
                     catch
                     {
@@ -222,11 +224,11 @@ namespace OWAServer
                 int zaehler = 0;
 
 
-                for (int x = mailanzahl; x > mailanzahl - unreadmails; x--) // von neu nach alt
+                for (int x = mailanzahl; x > 0 && zaehler < unreadmails; x--) // von neu nach alt
                 {
-                    zaehler++;
                     Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
-                    temp += zaehler.ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + e.Subject.ToString() + "</strong></a><br />";
+                    if (e != null && e.UnRead)
+                        temp += (++zaehler).ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + WebUtility.HtmlEncode(e.Subject ?? "### Fehler beim Auslesen des Betreffs ###") + "</strong></a><br />";
                 }
                 
                 antwortgeben_string(temp);
@@ -248,8 +250,8 @@ namespace OWAServer
                 Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
                 oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem;
-                antwortgeben_string(e.Body.ToString());
+                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oCalendar.Items.Count ? oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                antwortgeben_string(e == null ? "### Fehler beim Auslesen der Mail ###" : e.Body ?? "");
                 
             }
             if (System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(mailhtml)\d+", "$1") == "mailhtml")
@@ -268,8 +270,8 @@ namespace OWAServer
                 oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
 
-                Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem;
-                antwortgeben_string(e.HTMLBody.ToString());
+                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oCalendar.Items.Count ? oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                antwortgeben_string(e == null ? "### Fehler beim Auslesen der Mail ###" : e.HTMLBody ?? "");
 
             }
 
@@ -288,16 +290,16 @@ namespace OWAServer
                 Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
                 oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem;
-                e.Delete();
+                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oCalendar.Items.Count ? oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                e?.Delete();
                 
             }
 
-            if (System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(##SUBJECT##).+", "$1") == "##SUBJECT##")
+            if (System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(##SUBJECT##).+", "$1", System.Text.RegularExpressions.RegexOptions.Singleline) == "##SUBJECT##")
             {
-                string subject = System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(##SUBJECT##)(.+)##RECEIPIENT##.+##MESSAGE##.+", "$2");
-                string empfaenger = System.Text.RegularExpressions.Regex.Replace(anfragestring, @"##SUBJECT##.+##RECEIPIENT##(.+)##MESSAGE##.+", "$1");
-                string nachricht = System.Text.RegularExpressions.Regex.Replace(anfragestring, @"##SUBJECT##.+##RECEIPIENT##.+##MESSAGE##(.+)", "$1");
+                string subject = System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(##SUBJECT##)(.+)##RECEIPIENT##.+##MESSAGE##.+", "$2", System.Text.RegularExpressions.RegexOptions.Singleline);
+                string empfaenger = System.Text.RegularExpressions.Regex.Replace(anfragestring, @"##SUBJECT##.+##RECEIPIENT##(.+)##MESSAGE##.+", "$1", System.Text.RegularExpressions.RegexOptions.Singleline);
+                string nachricht = System.Text.RegularExpressions.Regex.Replace(anfragestring, @"##SUBJECT##.+##RECEIPIENT##.+##MESSAGE##(.+)", "$1", System.Text.RegularExpressions.RegexOptions.Singleline);
 
                 Microsoft.Office.Interop.Outlook.Application oApp;
                 oApp = new Microsoft.Office.Interop.Outlook.Application();
@@ -352,7 +354,7 @@ namespace OWAServer
                         }
                         catch
                         {
-                            sortiervar[zaehler] = "### Fehler beim Auslesen ###";
+                            sortiervar[zaehler++] = "### Fehler beim Auslesen ###";
                         }
                     }
 
@@ -403,7 +405,7 @@ namespace OWAServer
 
                         Microsoft.Office.Interop.Outlook.ContactItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.ContactItem;
                       
-                        if(e.EntryID.ToString() == anfrageID){
+                        if(e != null && e.EntryID == anfrageID){
                             try
                             {
                                 firstname = e.FirstName.ToString();
@@ -436,7 +438,7 @@ namespace OWAServer
                     antwortgeben_string(antwort);
                 }
 
-                anfragewarten();
+                goto warten;
             
                 }
         }
