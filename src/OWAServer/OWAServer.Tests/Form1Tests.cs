@@ -162,6 +162,8 @@ namespace OWAServer.Tests
         [Fact]
         public void Unbekannte_Anfrage_bleibt_ohne_Antwort_und_der_Server_antwortet_weiter()
         {
+            Webseite.Senden("count"); // eine Webseite, die nicht mehr auf die Antwort wartet
+            Thread.Sleep(500);
             // Eine lange Reihe von Anfragen: keine darf den Stack des Servers wachsen lassen.
             Assert.Equal(Mails().Length.ToString(), Webseite.Anfrage(Enumerable.Repeat("gibt es nicht", 5000).Concat(new[] { "count" }).ToArray()));
         }

@@ -39,7 +39,7 @@ namespace OWAServer.Tests
 
         // Der Server hört zwischen zwei Anfragen kurz nicht zu: so lange wiederholen,
         // bis er die Verbindung nach dem Lesen der Anfrage sauber schließt.
-        private static void Senden(string anfrage)
+        public static void Senden(string anfrage)
         {
             Wiederholen<Exception>(delegate
             {

@@ -448,7 +448,15 @@ namespace OWAServer
             int portsend = OWAServer.Properties.Settings.Default.portsend;
             string antwort_serialisiert = p;
 
-            TcpClient client = new TcpClient("127.0.0.1", portsend);
+            TcpClient client;
+            try
+            {
+                client = new TcpClient("127.0.0.1", portsend);
+            }
+            catch (SocketException)
+            {
+                return; // die Webseite wartet nicht mehr auf die Antwort
+            }
 
             NetworkStream stream_send = client.GetStream();
             IFormatter formatter_send = new BinaryFormatter();
