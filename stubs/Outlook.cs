@@ -54,7 +54,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public int UnReadItemCount
         {
-            get { return folder.Elements("mail").Count(mail => (bool?)mail.Attribute("unread") == true); }
+            get { return folder.Elements("mail").Count(mail => new MailItem(mail).UnRead); }
         }
     }
 
