@@ -110,11 +110,11 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
-                string name = oCalendar.UnReadItemCount.ToString();
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                string name = oFolder.UnReadItemCount.ToString();
 
-                int mailanzahl = oCalendar.Items.Count;
+                int mailanzahl = oFolder.Items.Count;
                 antwortgeben_string(name);
 
             }
@@ -128,13 +128,13 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
 
-                string name = oCalendar.UnReadItemCount.ToString();
+                string name = oFolder.UnReadItemCount.ToString();
 
-                int mailanzahl = oCalendar.Items.Count;
+                int mailanzahl = oFolder.Items.Count;
                 string temp = "";
 
 
@@ -142,7 +142,7 @@ namespace OWAServer
                 for (int x = mailanzahl; x > (mailanzahl - 10) && x > 0; x--)
                 {
                     zaehler++;
-                    Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
+                    Microsoft.Office.Interop.Outlook.MailItem e = oFolder.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
                     temp += zaehler.ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + WebUtility.HtmlEncode(e?.Subject ?? "### Fehler beim Auslesen des Betreffs ###") + "</strong></a><br />";
                 }
                 
@@ -160,18 +160,18 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
                 string temp = "";
 
                 int zaehler = 0;
 
 
-                for (int x = Math.Min(anfang, oCalendar.Items.Count); x > (anfang - 10) && x > 0; x--)
+                for (int x = Math.Min(anfang, oFolder.Items.Count); x > (anfang - 10) && x > 0; x--)
                 {
                     zaehler++;
-                    Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
+                    Microsoft.Office.Interop.Outlook.MailItem e = oFolder.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
                     string werweistobJa = "";
                     try
                     {
@@ -197,10 +197,10 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                int mailanzahl = oCalendar.Items.Count;
+                int mailanzahl = oFolder.Items.Count;
                 string name = mailanzahl.ToString();
                 antwortgeben_string(name);
             }
@@ -214,11 +214,11 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                int unreadmails = oCalendar.UnReadItemCount;
-                int mailanzahl = oCalendar.Items.Count;
+                int unreadmails = oFolder.UnReadItemCount;
+                int mailanzahl = oFolder.Items.Count;
                 string temp = "";
 
                 int zaehler = 0;
@@ -226,7 +226,7 @@ namespace OWAServer
 
                 for (int x = mailanzahl; x > 0 && zaehler < unreadmails; x--) // von neu nach alt
                 {
-                    Microsoft.Office.Interop.Outlook.MailItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
+                    Microsoft.Office.Interop.Outlook.MailItem e = oFolder.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
                     if (e != null && e.UnRead)
                         temp += (++zaehler).ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + WebUtility.HtmlEncode(e.Subject ?? "### Fehler beim Auslesen des Betreffs ###") + "</strong></a><br />";
                 }
@@ -247,10 +247,10 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oCalendar.Items.Count ? oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oFolder.Items.Count ? oFolder.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
                 antwortgeben_string(e == null ? "### Fehler beim Auslesen der Mail ###" : e.Body ?? "");
                 
             }
@@ -266,11 +266,11 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
 
-                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oCalendar.Items.Count ? oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oFolder.Items.Count ? oFolder.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
                 antwortgeben_string(e == null ? "### Fehler beim Auslesen der Mail ###" : e.HTMLBody ?? "");
 
             }
@@ -287,10 +287,10 @@ namespace OWAServer
                 oNS = oApp.GetNamespace("MAPI");
 
 
-                Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oCalendar.Items.Count ? oCalendar.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oFolder.Items.Count ? oFolder.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
                 e?.Delete();
                 
             }
@@ -327,8 +327,8 @@ namespace OWAServer
                     oNS = oApp.GetNamespace("MAPI");
 
 
-                    Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                    oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderContacts);
+                    Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                    oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderContacts);
 
 
                     string antwort = "";
@@ -336,13 +336,13 @@ namespace OWAServer
                     int zaehler = 0;
 
 
-                    string[] sortiervar = new string[oCalendar.Items.Count];
+                    string[] sortiervar = new string[oFolder.Items.Count];
 
-                    for (int x = 1; x <= oCalendar.Items.Count; x++) // von alt nach neu
+                    for (int x = 1; x <= oFolder.Items.Count; x++) // von alt nach neu
                     {
                         zaehler++;
 
-                        Microsoft.Office.Interop.Outlook.ContactItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.ContactItem;
+                        Microsoft.Office.Interop.Outlook.ContactItem e = oFolder.Items[x] as Microsoft.Office.Interop.Outlook.ContactItem;
 
 
                         try
@@ -384,8 +384,8 @@ namespace OWAServer
                     oNS = oApp.GetNamespace("MAPI");
 
 
-                    Microsoft.Office.Interop.Outlook.MAPIFolder oCalendar;
-                    oCalendar = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderContacts);
+                    Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
+                    oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderContacts);
 
                     string anfrageID = System.Text.RegularExpressions.Regex.Replace(anfragestring, @"##ADDRESSID##(.+)", "$1");
 
@@ -394,16 +394,16 @@ namespace OWAServer
                     string antwort = "";
                     int zaehler = 0;
 
-                    int mailanzahl = oCalendar.Items.Count;
+                    int mailanzahl = oFolder.Items.Count;
                     string firstname = "";
                     string lastname = "";
                     string homenumber = "";
 
-                   for (int x = 1; x <= oCalendar.Items.Count; x++) // von alt nach neu
+                   for (int x = 1; x <= oFolder.Items.Count; x++) // von alt nach neu
                     {
                         zaehler++;
 
-                        Microsoft.Office.Interop.Outlook.ContactItem e = oCalendar.Items[x] as Microsoft.Office.Interop.Outlook.ContactItem;
+                        Microsoft.Office.Interop.Outlook.ContactItem e = oFolder.Items[x] as Microsoft.Office.Interop.Outlook.ContactItem;
                       
                         if(e != null && e.EntryID == anfrageID){
                             try
