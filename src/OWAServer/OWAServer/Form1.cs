@@ -112,10 +112,10 @@ namespace OWAServer
 
                 Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
                 oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
-                string name = oFolder.UnReadItemCount.ToString();
+                string antwort = oFolder.UnReadItemCount.ToString();
 
                 int mailanzahl = oFolder.Items.Count;
-                antwortgeben_string(name);
+                antwortgeben_string(antwort);
 
             }
 
@@ -172,16 +172,16 @@ namespace OWAServer
                 {
                     zaehler++;
                     Microsoft.Office.Interop.Outlook.MailItem e = oFolder.Items[x] as Microsoft.Office.Interop.Outlook.MailItem;
-                    string werweistobJa = "";
+                    string betreff = "";
                     try
                     {
-                        werweistobJa = WebUtility.HtmlEncode(e.Subject.ToString());
+                        betreff = WebUtility.HtmlEncode(e.Subject.ToString());
                     }
                     catch
                     {
-                        werweistobJa = "### Fehler beim Auslesen des Betreffs ###";
+                        betreff = "### Fehler beim Auslesen des Betreffs ###";
                     }
-                    temp += zaehler.ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + werweistobJa + "</strong></a><br />";
+                    temp += zaehler.ToString() + ". <a href=\"readmail.aspx?mailid=" + x + "\"><strong>" + betreff + "</strong></a><br />";
                 }
                 antwortgeben_string(temp);
                 
@@ -201,8 +201,8 @@ namespace OWAServer
                 oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
                 int mailanzahl = oFolder.Items.Count;
-                string name = mailanzahl.ToString();
-                antwortgeben_string(name);
+                string antwort = mailanzahl.ToString();
+                antwortgeben_string(antwort);
             }
 
             if (anfragestring == "new mails")
@@ -237,7 +237,7 @@ namespace OWAServer
 
             if (System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(mailid)\d+", "$1") == "mailid")
             {
-                int anfang = int.Parse(System.Text.RegularExpressions.Regex.Replace(anfragestring, @"mailid(\d+)", "$1"));
+                int mailnummer = int.Parse(System.Text.RegularExpressions.Regex.Replace(anfragestring, @"mailid(\d+)", "$1"));
 
 
                 Microsoft.Office.Interop.Outlook.Application oApp;
@@ -250,13 +250,13 @@ namespace OWAServer
                 Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
                 oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oFolder.Items.Count ? oFolder.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                Microsoft.Office.Interop.Outlook.MailItem e = mailnummer > 0 && mailnummer <= oFolder.Items.Count ? oFolder.Items[mailnummer] as Microsoft.Office.Interop.Outlook.MailItem : null;
                 antwortgeben_string(e == null ? "### Fehler beim Auslesen der Mail ###" : e.Body ?? "");
                 
             }
             if (System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(mailhtml)\d+", "$1") == "mailhtml")
             {
-                int anfang = int.Parse(System.Text.RegularExpressions.Regex.Replace(anfragestring, @"mailhtml(\d+)", "$1"));
+                int mailnummer = int.Parse(System.Text.RegularExpressions.Regex.Replace(anfragestring, @"mailhtml(\d+)", "$1"));
 
 
                 Microsoft.Office.Interop.Outlook.Application oApp;
@@ -270,14 +270,14 @@ namespace OWAServer
                 oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
 
-                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oFolder.Items.Count ? oFolder.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                Microsoft.Office.Interop.Outlook.MailItem e = mailnummer > 0 && mailnummer <= oFolder.Items.Count ? oFolder.Items[mailnummer] as Microsoft.Office.Interop.Outlook.MailItem : null;
                 antwortgeben_string(e == null ? "### Fehler beim Auslesen der Mail ###" : e.HTMLBody ?? "");
 
             }
 
             if (System.Text.RegularExpressions.Regex.Replace(anfragestring, @"(delete)\d+", "$1") == "delete")
             {
-                int anfang = int.Parse(System.Text.RegularExpressions.Regex.Replace(anfragestring, @"delete(\d+)", "$1"));
+                int mailnummer = int.Parse(System.Text.RegularExpressions.Regex.Replace(anfragestring, @"delete(\d+)", "$1"));
 
 
                 Microsoft.Office.Interop.Outlook.Application oApp;
@@ -290,7 +290,7 @@ namespace OWAServer
                 Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
                 oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-                Microsoft.Office.Interop.Outlook.MailItem e = anfang > 0 && anfang <= oFolder.Items.Count ? oFolder.Items[anfang] as Microsoft.Office.Interop.Outlook.MailItem : null;
+                Microsoft.Office.Interop.Outlook.MailItem e = mailnummer > 0 && mailnummer <= oFolder.Items.Count ? oFolder.Items[mailnummer] as Microsoft.Office.Interop.Outlook.MailItem : null;
                 e?.Delete();
                 
             }
