@@ -443,10 +443,9 @@ namespace OWAServer
                 }
         }
 
-        private static void antwortgeben_string(String p)
+        private static void antwortgeben_string(String antwort)
         {
             int portsend = OWAServer.Properties.Settings.Default.portsend;
-            string antwort_serialisiert = p;
 
             TcpClient client;
             try
@@ -460,7 +459,7 @@ namespace OWAServer
 
             NetworkStream stream_send = client.GetStream();
             IFormatter formatter_send = new BinaryFormatter();
-            formatter_send.Serialize(stream_send, antwort_serialisiert);
+            formatter_send.Serialize(stream_send, antwort);
             stream_send.Close();
             client.Close();
         }
