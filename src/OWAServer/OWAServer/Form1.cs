@@ -114,7 +114,6 @@ namespace OWAServer
                 oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
                 string antwort = oFolder.UnReadItemCount.ToString();
 
-                int mailanzahl = oFolder.Items.Count;
                 antwortgeben_string(antwort);
 
             }
@@ -131,8 +130,6 @@ namespace OWAServer
                 Microsoft.Office.Interop.Outlook.MAPIFolder oFolder;
                 oFolder = oNS.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
-
-                string name = oFolder.UnReadItemCount.ToString();
 
                 int mailanzahl = oFolder.Items.Count;
                 string temp = "";
@@ -392,16 +389,13 @@ namespace OWAServer
 
                     
                     string antwort = "";
-                    int zaehler = 0;
 
-                    int mailanzahl = oFolder.Items.Count;
                     string firstname = "";
                     string lastname = "";
                     string homenumber = "";
 
                    for (int x = 1; x <= oFolder.Items.Count; x++) // von alt nach neu
                     {
-                        zaehler++;
 
                         Microsoft.Office.Interop.Outlook.ContactItem e = oFolder.Items[x] as Microsoft.Office.Interop.Outlook.ContactItem;
                       
@@ -480,7 +474,6 @@ namespace OWAServer
 
         private void notifyIcon1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            this.Show();
             this.Show();
             menu_hide.Enabled = true;
             menu_Show.Enabled = false;
