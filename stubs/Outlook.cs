@@ -78,7 +78,7 @@ namespace Microsoft.Office.Interop.Outlook
             {
                 // Other items (a meeting request, a distribution list) are neither MailItem nor ContactItem.
                 XElement item = folder.Elements().ElementAt((int)index - 1);
-                return item.Name == "mail" ? (object)new MailItem(item) : item.Name == "contact" ? new ContactItem(item) : (object)item;
+                return item.Name == "mail" ? new MailItem(item) : item.Name == "contact" ? new ContactItem(item) : (object)item;
             }
         }
     }
